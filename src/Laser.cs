@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class Laser : MonoBehaviour {
+    void OnAnimalOver()
+    {
+        ObjectManagerScript.Instance.GetTank().GetComponent<Tank>().LaserOver();
+    }
+}
