@@ -494,7 +494,7 @@ public class Enmy : MonoBehaviour
     {
         if (collision.GetComponent<bullet>() != null)
         {
-            if (collision.GetComponent<bullet>().Type == BulletType.HeroBullet)
+            if (collision.GetComponent<bullet>().Type == BulletType.Bullet)
             {
                 collision.SendMessage("DealyHide", false);
                 Bruise(collision.GetComponent<bullet>().harm, true,collision.gameObject);

@@ -5,14 +5,6 @@ using System;
 using System.Collections.Generic;
 using DG.Tweening;
 
-public enum TankSkinType
-{
-    Coin,
-    Free,
-    Sign,
-    Act
-}
-
 /// <summary>
 /// 商店页面
 /// </summary>

@@ -91,7 +91,7 @@ public class bullet : MonoBehaviour
         vy = Mathf.Sin(Mathf.PI / 2 - rad) * force * 4f*1.0f;
         
         transform.localRotation = Quaternion.Euler(0, 0, -rad * Mathf.Rad2Deg);
-        if(Type == BulletType.HeroBullet)
+        if(Type == BulletType.Bullet)
         {
             transform.GetComponent<Rigidbody2D>().velocity = new Vector2(vx, vy);
             Index = 11;
