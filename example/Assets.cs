@@ -9,7 +9,7 @@ using UnityEngine.Audio;
 using UnityEngine.UI;
 using static Build;
 
-static class Assets
+public static class Assets
 {
     public static GameObject TankPage, TankUIItem, LockTankUI, BoxGift, Tile, StraightRoad, CurveRoad, SpawnPoint;
     public static GameObject[] Barriers;

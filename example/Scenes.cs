@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using static Build;
 
-static class Scenes
+public static class Scenes
 {
     static bool registered;
 

@@ -1,8 +1,9 @@
 /*
  * Tracks a daily sign-in streak across app launches. On Awake, init compares the stored timestamp
  * and weekday with the current ones and updates login_day, sign_day, isFirstLogin, is_bool and
- * is_sign. PlayerPrefs holds the raw timestamp and weekday, and GameSettingsPrefs holds the
- * counters and flags. The static instance is set before init runs.
+ * is_sign, then stores this launch's timestamp and weekday. PlayerPrefs holds the raw timestamp
+ * and weekday, and GameSettingsPrefs holds the counters and flags. The static instance is set
+ * before init runs.
  */
 using UnityEngine;
 using System;
@@ -108,10 +109,6 @@ public class DailyReward : MonoBehaviour
                         GameSettingsPrefs.Set("login_day", 1);
                         GameSettingsPrefs.Set("sign_day", 0);
                     }
-                    // The new weekday is saved only on this path. The branch for more than 7 days
-                    // leaves PREFS_LAST_WEEK unchanged.
-                    lastWeek = currentWeek;
-                    PlayerPrefs.SetInt(PREFS_LAST_WEEK, lastWeek);
                 }
                 else//超过7天
                 {
@@ -143,6 +140,9 @@ public class DailyReward : MonoBehaviour
                 }
             }
         }
+        // Every launch leaves its own time and weekday for the next launch to measure from.
+        PlayerPrefs.SetString("last_time", currentTime.ToString());
+        PlayerPrefs.SetInt(PREFS_LAST_WEEK, currentWeek);
     }
     //返回周几
     /// <summary>

@@ -248,6 +248,7 @@ public sealed class SignPanel : Panel
         }
         else
         {
+            GameSettingsPrefs.Set("Skin_" + SevenDayId, 0);
             ShowCoin(DayList[daynum].Gift, 1);
         }
         GameSettingsPrefs.Set("sign_day", day);

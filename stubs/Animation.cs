@@ -23,7 +23,7 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         public List<AnimatorReaction> reactions = new List<AnimatorReaction>();
-        [NonSerialized] readonly List<(float left, Action<GameObject> act)> pending = new List<(float, Action<GameObject>)>();
+        [NonSerialized] readonly List<(float left, string param, Action<GameObject> act)> pending = new List<(float, string, Action<GameObject>)>();
         [NonSerialized] readonly Dictionary<string, int> integers = new Dictionary<string, int>();
         static readonly Dictionary<int, string> names = new Dictionary<int, string>();
 
@@ -38,8 +38,10 @@ namespace UnityEngine
         public void SetTrigger(int id) => SetTrigger(names[id]);
         public void SetTrigger(string name) => Start(name, null);
         public void SetInteger(int id, int value) => SetInteger(names[id], value);
+        /// <summary>A new value leaves the state that the old one led to.</summary>
         public void SetInteger(string name, int value)
         {
+            pending.RemoveAll(p => p.param == name);
             Start(name, value);
             integers[name] = value;
         }
@@ -48,7 +50,7 @@ namespace UnityEngine
         {
             foreach (AnimatorReaction r in reactions)
                 if (r.Param == param && (r.Value == null || r.Value == value) && (r.When == null || r.When(this)))
-                    pending.Add((r.Length, r.Act));
+                    pending.Add((r.Length, param, r.Act));
         }
 
         internal override void OnEngineEnable() => Start(null, null);
@@ -57,9 +59,9 @@ namespace UnityEngine
         {
             for (int i = 0; i < pending.Count; i++)
             {
-                var (left, act) = pending[i];
+                var (left, param, act) = pending[i];
                 left -= Time.deltaTime;
-                if (left > 1e-4f) { pending[i] = (left, act); continue; }
+                if (left > 1e-4f) { pending[i] = (left, param, act); continue; }
                 pending.RemoveAt(i--);
                 act(gameObject);
                 if (!isEnabled || !gameObject.activeInHierarchy) return;

@@ -58,12 +58,21 @@ namespace UnityEngine
 
         public static IEnumerable<GameObject> Roots() => objects.Where(o => o.transform.parent == null).ToList();
 
+        /// <summary>An active object by path from a root; "name[2]" picks the third child of that name.</summary>
         public static GameObject FindPath(string path)
         {
-            string[] parts = path.Split(new[] { '/' }, 2);
-            GameObject root = objects.FirstOrDefault(o => o.transform.parent == null && o.name == parts[0] && o.activeInHierarchy);
-            Transform t = root == null || parts.Length == 1 ? root?.transform : root.transform.Find(parts[1]);
-            return t != null && t.gameObject.activeInHierarchy ? t.gameObject : null;
+            IEnumerable<Transform> level = Roots().Select(o => o.transform);
+            Transform t = null;
+            foreach (string part in path.Split('/'))
+            {
+                int at = part.EndsWith("]") ? part.LastIndexOf('[') : -1;
+                string name = at < 0 ? part : part.Substring(0, at);
+                int index = at < 0 ? 0 : int.Parse(part.Substring(at + 1, part.Length - at - 2));
+                t = level.Where(c => c.name == name).Skip(index).FirstOrDefault();
+                if (t == null) return null;
+                level = t.children;
+            }
+            return t.gameObject.activeInHierarchy ? t.gameObject : null;
         }
 
         /// <summary>A finger's press and release on an active object, then one frame.</summary>
