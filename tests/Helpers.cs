@@ -21,11 +21,31 @@ static class Level
         return done();
     }
 
-    /// <summary>Shoots every enemy of the level, then waits for the boss.</summary>
-    public static void ToBoss()
+    /// <summary>Waits for the swinging gun to point at a living target, then taps Fire.</summary>
+    public static bool ShootAt(Enmy enemy)
     {
-        FireUntil(() => GameManage.Instance.EnmyCount == 0, 90);
-        WaitFor(() => !GameManage.Instance.isGamePause, 5);
+        Transform target = enemy.transform;
+        Tank tank = Find("Canvas/ObjectManager/Tank(Clone)").GetComponent<Tank>();
+        Transform bullets = Find("GameUI/TankState/BulletCount").transform;
+        WaitFor(() => tank.isCanFire && bullets.GetChild(0).gameObject.activeSelf, 3);
+        Transform gun = tank.transform.Find("Gun");
+        Func<float> aim = () => { Vector3 d = target.position - gun.position; return -Mathf.Atan2(d.x, d.y) * Mathf.Rad2Deg; };
+        if (!WaitFor(() => enemy.isDead || Mathf.Abs(Mathf.DeltaAngle(gun.localRotation.eulerAngles.z, aim())) < 1.5f, 6) || enemy.isDead) return false;
+        Tap("GameUI/Fire");
+        return true;
+    }
+
+    /// <summary>Shoots every enemy of the level, then waits for the boss to come.</summary>
+    public static Enmy ToBoss()
+    {
+        for (float t = 0; t < 200 && GameManage.Instance.EnmyCount > 0; t += 0.3f)
+        {
+            Enmy target = Enemies().FirstOrDefault(e => !e.isDead);
+            if (target == null) Wait(0.3f);
+            else { ShootAt(target); Wait(0.3f); }
+        }
+        WaitFor(() => Enemies().Length == 1, 5);
+        return Enemies().Single();
     }
 
     /// <summary>Level 1 with a tank of 5 blood, so that one enemy hit kills it.</summary>
