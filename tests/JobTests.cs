@@ -253,17 +253,24 @@ public class JobTests
     }
 
     [Fact]
-    public void ArmourRoundIsUsedFromTheSavedCount()
+    public void ArmourRoundIsUsedFromTheSavedCountAndStuns()
     {
         PlayLevel();
+        Assert.True(WaitFor(() => Level.Enemies().Length == 2 && Level.Enemies().All(e => e.isCanFire), 5));
         Save("ArmouraCount", 1);
         Tap("GameUI/SpecialBullets/ArmourBullet");
         Assert.NotNull(Find("GameUI/SpecialBullets/ArmourBullet/Lock"));
-        Tap("GameUI/Fire");
+        Enmy target = Level.Enemies()[0];
+        Assert.True(Level.ShootAt(target));
         Assert.Equal(0, Pref("ArmouraCount"));
         Assert.Null(Find("GameUI/SpecialBullets/ArmourBullet/Lock"));
         Wait(0.3f);
         Assert.NotNull(Find("Canvas/ObjectManager/ArmourBullet(Clone)"));
+        Enmy stunned = null;
+        Assert.True(WaitFor(() => (stunned = Level.Enemies().FirstOrDefault(e => e.PalsyTotalTime > 0)) != null, 3));
+        float cd = stunned.CD_num;
+        Wait(1);
+        Assert.Equal(cd, stunned.CD_num);
         NoExceptions();
     }
 

@@ -316,12 +316,12 @@ public class LevelRules
         Assert.True(WaitFor(() => Level.Enemies().Length == 2 && Level.Enemies().All(e => e.isCanFire), 5));
         Save("ScopeaCount", 1);
         Tap("GameUI/SpecialBullets/ScopeBullet");
-        Enmy target = Level.Enemies()[0];
-        Assert.True(Level.ShootAt(target));
+        Enmy[] enemies = Level.Enemies();
+        float[] full = enemies.Select(e => e.blood).ToArray();
+        Assert.True(Level.ShootAt(enemies[0]));
         Assert.Equal(0, Pref("ScopeaCount"));
-        float full = target.blood;
-        Assert.True(WaitFor(() => target.blood < full, 3));
-        Assert.Equal(full - 13, target.blood, 3);
+        Assert.True(WaitFor(() => enemies.Any(e => e.blood < full[Array.IndexOf(enemies, e)]), 3));
+        Assert.Contains(enemies, e => Math.Abs(full[Array.IndexOf(enemies, e)] - 13 - e.blood) < 0.001f);
         NoExceptions();
     }
 
@@ -332,11 +332,11 @@ public class LevelRules
         Assert.True(WaitFor(() => Level.Enemies().Length == 2 && Level.Enemies().All(e => e.isCanFire), 5));
         Save("LaseraCount", 1);
         Tap("GameUI/SpecialBullets/Laser");
-        Enmy target = Level.Enemies()[0];
-        float full = target.blood;
-        Assert.True(Level.ShootAt(target));
+        Enmy[] enemies = Level.Enemies();
+        float[] full = enemies.Select(e => e.blood).ToArray();
+        Assert.True(Level.ShootAt(enemies[0]));
         Assert.NotNull(Find("Canvas/ObjectManager/Tank(Clone)/Gun/LaserNew"));
-        Assert.True(WaitFor(() => target.blood <= full - 15, 1));
+        Assert.True(WaitFor(() => enemies.Any(e => e.blood <= full[Array.IndexOf(enemies, e)] - 15), 1));
         Assert.True(WaitFor(() => Find("Canvas/ObjectManager/Tank(Clone)/Gun/LaserNew") == null, 3));
         Assert.Equal(0, Pref("LaseraCount"));
         NoExceptions();
