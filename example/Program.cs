@@ -46,7 +46,7 @@ static class Program
 
     static void Print(Transform t, int depth)
     {
-        if (!t.gameObject.activeSelf || t.localScale.x == 0) return;
+        if (!t.gameObject.activeSelf || t.localPosition.x == Scenes.Offstage) return;
         string line = new string(' ', depth * 2) + t.name;
         if (t.GetComponent<Text>() is Text text && text.text != "") line += " \"" + text.text + "\"";
         if (t.GetComponent<Slider>() is Slider slider) line += " slider=" + slider.value.ToString("0.##");

@@ -10,6 +10,9 @@ public static class Scenes
 {
     static bool registered;
 
+    /// <summary>Where a menu page that is not shown waits, off the screen's right edge.</summary>
+    public const float Offstage = 4000;
+
     public static void Register()
     {
         if (registered) return;
@@ -69,14 +72,14 @@ public static class Scenes
             Transform pageTransform = page.transform;
             mainAnimator.On("SelectedWindow", (int)type, 0.3f, go =>
             {
-                pageTransform.localScale = Vector3.one;
+                pageTransform.localPosition = Vector3.zero;
                 go.SendMessage("OnOpened", type);
                 if (type == PanelType.Main) go.SendMessage("UpdateSkin");
                 if (type == PanelType.Tank) go.SendMessage("UpdateSkinTank");
             });
             mainAnimator.On("Close", null, 0.2f, go =>
             {
-                pageTransform.localScale = Vector3.zero;
+                pageTransform.localPosition = new Vector3(Offstage, 0, 0);
                 go.SendMessage("OnClosed", type);
             }, a => a.GetInteger("SelectedWindow") == (int)type);
         }
@@ -95,8 +98,7 @@ public static class Scenes
 
     static T Page<T>(Transform canvas, string name, PanelType type) where T : Panel
     {
-        GameObject go = Node(canvas, name);
-        go.transform.localScale = Vector3.zero;
+        GameObject go = Node(canvas, name, Offstage);
         return go.Add<T>(p => p.PanelType = type);
     }
 

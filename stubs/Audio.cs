@@ -48,13 +48,12 @@ public class AudioCaseCustom
 
 public static class AudioController
 {
-    public enum AudioType { Music, MusicType_Custom, Sound, UI, Effect, upSound }
+    public enum AudioType { MusicType_Custom, Sound, UI, Effect, upSound }
 
     public static readonly List<AudioSource> played = new List<AudioSource>();
     static readonly List<AudioCaseCustom> streams = new List<AudioCaseCustom>();
 
-    static bool IsMusic(AudioType type) => type == AudioType.Music || type == AudioType.MusicType_Custom;
-    static float VolumeOf(AudioType type) => IsMusic(type) ? GetMusicVolume() : GetSoundVolume();
+    static float VolumeOf(AudioType type) => type == AudioType.MusicType_Custom ? GetMusicVolume() : GetSoundVolume();
 
     public static void PlaySound(AudioClip clip, AudioType type = AudioType.Sound, float volume = 1f, float pitch = 1f)
     {

@@ -20,7 +20,7 @@ namespace UnityEngine
 
         public Vector3 localPosition { get => localPos; set => localPos = value; }
         public Vector3 localScale { get => scale; set => scale = value; }
-        public Quaternion localRotation { get => Quaternion.Euler(localEuler); set => localEuler = value.euler; }
+        public Quaternion localRotation { get => new Quaternion { euler = localEuler }; set => localEuler = value.euler; }
         public Quaternion rotation => Quaternion.Euler(0, 0, WorldZ);
         internal float WorldZ => localEuler.z + (parentTransform == null ? 0 : parentTransform.WorldZ);
         internal Vector3 LossyScale => parentTransform == null ? scale : Mul(scale, parentTransform.LossyScale);

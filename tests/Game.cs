@@ -50,7 +50,7 @@ static class Game
     }
 
     public static GameObject Find(string path) => Engine.FindPath(path);
-    public static bool Shown(string path) => Find(path) is GameObject go && go.transform.localScale.x != 0;
+    public static bool Shown(string path) => Find(path) is GameObject go && go.transform.localPosition.x != Scenes.Offstage;
     public static string Text(string path) => Find(path).GetComponent<Text>().text;
     public static float Slider(string path) => Find(path).GetComponent<Slider>().value;
     public static int Pref(string key) => GameSettingsPrefs.Get<int>(key);
