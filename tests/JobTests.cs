@@ -26,6 +26,7 @@ public class JobTests
         Assert.NotNull(Live<MainMenuHandle>());
         Wait(0.5f);
         Assert.Equal(55, GameData.Instance.GetLevels(1).Gold);
+        Assert.Equal(1, GameData.Instance.GetLevels(77).CenterBossCount);
         Assert.Equal(100f, GameData.Instance.GetPlayer().blood);
         NoExceptions();
     }
