@@ -412,6 +412,7 @@ public static class Scenes
 
         GameObject resurre = Node(ui, "GameResurre", 0, 0, false);
         Buttons(Node(Node(resurre.transform, "Content").transform, "Btns").transform, "NoResurre", "Resurre");
+        Btn(resurre.transform, "Back", () => handle.OnBackClick(resurre), -450, 800);
 
         GameObject surprise = Node(ui, "Surprise", 0, 0, false);
         Transform getGold = Node(surprise.transform, "GetGold").transform;
@@ -427,11 +428,13 @@ public static class Scenes
         Node(num, "GiftRay", -300, 0);
         Txt(Node(getGold, "Gold").transform, "Text");
         Buttons(surprise.transform, "Surprise", "NoSurprise");
+        Btn(surprise.transform, "Back", () => handle.OnBackClick(surprise), -450, 800);
 
         GameObject pass = Node(ui, "GamePass", 0, 0, false);
         Txt(Node(Node(pass.transform, "Title").transform, "Level").transform, "Text");
         Txt(Node(pass.transform, "GetGold").transform, "Text");
         Buttons(pass.transform, "ChooseTank", "Home", "NextLevel");
+        Btn(pass.transform, "Back", () => handle.OnBackClick(pass), -450, 800);
     }
 
     /// <summary>A "Btns" row of buttons whose targets GameUIHandle wires itself.</summary>
