@@ -103,12 +103,12 @@ namespace UnityEngine
             while (fixedTime + Time.fixedDeltaTime <= Time.time + 1e-4f)
             {
                 fixedTime += Time.fixedDeltaTime;
-                foreach (Behaviour b in Running()) Guard(b.OnEngineFixedUpdate);
+                foreach (Behaviour b in Running()) if (b.enabledCalled) Guard(b.OnEngineFixedUpdate);
                 Guard(Physics2D.Step);
             }
             foreach (Behaviour b in behaviours.ToList())
                 if (!b.started && b.enabledCalled && !b.destroyed) { b.started = true; Guard(b.OnEngineStart); }
-            foreach (Behaviour b in Running()) Guard(b.OnEngineUpdate);
+            foreach (Behaviour b in Running()) if (b.enabledCalled) Guard(b.OnEngineUpdate);
             foreach (Invocation inv in invokes.Where(i => i.at <= Time.time + 1e-4f).ToList())
             {
                 invokes.Remove(inv);
@@ -116,7 +116,7 @@ namespace UnityEngine
             }
             StepCoroutines(false);
             DG.Tweening.Tween.UpdateAll();
-            foreach (Behaviour b in Running()) Guard(b.OnEngineLateUpdate);
+            foreach (Behaviour b in Running()) if (b.enabledCalled) Guard(b.OnEngineLateUpdate);
             StepCoroutines(true);
             foreach (GameObject go in destroyQueue.ToList()) DestroyNow(go);
             destroyQueue.Clear();
