@@ -40,7 +40,12 @@ public static class Scenes
         return canvas;
     }
 
-    static void Camera() => new GameObject("Main Camera") { tag = "MainCamera" }.Add<Camera>();
+    static GameObject Camera()
+    {
+        var camera = new GameObject("Main Camera") { tag = "MainCamera" };
+        camera.Add<Camera>();
+        return camera;
+    }
 
     static void Menu()
     {
@@ -324,9 +329,7 @@ public static class Scenes
 
     static void Level()
     {
-        GameObject camera = new GameObject("Main Camera") { tag = "MainCamera" };
-        camera.Add<Camera>();
-        camera.Add<ShakeCamera>(s => s.enabled = false);
+        Camera().Add<ShakeCamera>(s => s.enabled = false);
         Transform canvas = Canvas("Canvas");
         Transform map = Node(canvas, "Map").transform;
         Img(map, "IronPipe");

@@ -51,7 +51,6 @@ namespace UnityEngine
         public int layer;
         public string tag = "Untagged";
         public Transform transform => (Transform)components[0];
-        public GameObject gameObject => this;
 
         public GameObject(string name) : this(name, false) { }
         public GameObject(string name, bool rect)
