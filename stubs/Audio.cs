@@ -1,6 +1,7 @@
 // Stand-in for Unity audio (AudioClip, AudioSource, UnityEngine.Audio.AudioMixer) and for the
 // AudioController sound manager plug-in: silent clips, sources that only keep their state, and
-// volumes kept in PlayerPrefs. Every sound played is recorded in AudioController.played.
+// volumes kept in PlayerPrefs. Every sound played is recorded in AudioController.played, and each
+// sound or track that starts prints a line ("sound NAME VOLUME") through Debug.Log.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -21,7 +22,11 @@ namespace UnityEngine
         public AudioMixerGroup outputAudioMixerGroup;
         [System.NonSerialized] float end = -1;
         public bool isPlaying => end > Time.time;
-        public void Play() => end = loop ? float.MaxValue : Time.time + (clip == null ? 0 : clip.length);
+        public void Play()
+        {
+            end = loop ? float.MaxValue : Time.time + (clip == null ? 0 : clip.length);
+            if (clip != null) Debug.Log("sound " + clip.name + " " + volume.ToString(System.Globalization.CultureInfo.InvariantCulture));
+        }
         public void Stop() => end = -1;
     }
 

@@ -68,7 +68,8 @@ namespace UnityEngine
 
         public class Slider : Behaviour
         {
-            public float value;
+            float current;
+            public float value { get => current; set => current = System.Math.Clamp(value, 0f, 1f); }
         }
 
         public class CanvasScaler : Behaviour
