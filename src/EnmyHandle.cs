@@ -174,6 +174,7 @@ public class EnmyHandle : MonoBehaviour {
     public void clearEnmy()
     {
         RandomEnmy.Clear();
+        gIndex = -1;
     }
     //添加敌人
     public void AddEnmy(EnmyType Type)
@@ -191,7 +192,7 @@ public class EnmyHandle : MonoBehaviour {
         for (int i = 0; i < myList.Count; i++)
         {
             //随机出来一个下标
-            randomIndex = random.Next(0, myList.Count - 1);
+            randomIndex = random.Next(0, myList.Count);
             //如果随机出来的小标和当前下标不相同则替换位置信息
             if (randomIndex != i)
             {

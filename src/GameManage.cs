@@ -299,9 +299,9 @@ public class GameManage : MonoBehaviour
 	void GamePass()
 	{
 		isGameOver = true;
-		// Adds one to the stored unlock value no matter which level was just won, starting from 0
-		// if the key is unset.
-		PlayerPrefs.SetInt("LAST_UNLOCK_LEVEL", PlayerPrefs.GetInt("LAST_UNLOCK_LEVEL") + 1);
+		// The level just won unlocks the one after it, up to level 100; winning an earlier level
+		// again unlocks nothing new.
+		PlayerPrefs.SetInt("LAST_UNLOCK_LEVEL", Mathf.Max(PlayerPrefs.GetInt("LAST_UNLOCK_LEVEL"), Mathf.Min(PlayerPrefs.GetInt("SELECT_LEVEL") + 1, 100)));
 		//设置坦克无法移动
 		ObjectPool.GetTank().GetComponent<Tank>().tween.Pause();
 		//播放动画，演示通关画面

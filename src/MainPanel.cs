@@ -31,7 +31,6 @@ public class MainPanel : Panel
 
 	void Awake()
 	{
-		EventCenter.AddListener(EventDefine.UpdateSkin, updateSkin);
 		currentTankId = 1;
 	}
 
@@ -91,7 +90,7 @@ public class MainPanel : Panel
 
 	void OnEnable()
 	{
-
+		EventCenter.AddListener(EventDefine.UpdateSkin, updateSkin);
 
 	}
 

@@ -149,6 +149,11 @@ public sealed class SignPanel : Panel
                     SevenDay = SevenDayAll[15];
                     SevenDayId = 16;
                 }
+                else//全部已拥有
+                {
+                    SevenDay = SevenDayAll[15];
+                    SevenDayId = 16;
+                }
                 obj.transform.Find("Tank").GetComponent<Image>().sprite = SevenDay;
                 obj.transform.Find("Tank").GetComponent<Image>().SetNativeSize();
                 obj.transform.Find("Tank").GetComponent<RectTransform>().sizeDelta = new Vector2((SevenDay.rect.width / SevenDay.rect.height) * 200, 200);
@@ -248,7 +253,10 @@ public sealed class SignPanel : Panel
         }
         else
         {
-            GameSettingsPrefs.Set("Skin_" + SevenDayId, 0);
+            if (GameSettingsPrefs.Get<int>("Skin_" + SevenDayId) < 0)
+            {
+                GameSettingsPrefs.Set("Skin_" + SevenDayId, 0);
+            }
             ShowCoin(DayList[daynum].Gift, 1);
         }
         GameSettingsPrefs.Set("sign_day", day);

@@ -495,7 +495,7 @@ public class Tank : MonoBehaviour
                         bruiseObj.isEffect = false;
                         bruiseObj.collision = null;
                         hit.transform.SendMessage("BruiseLine", bruiseObj, SendMessageOptions.DontRequireReceiver);
-
+                        Itime = 20;
 
                     }
                 }

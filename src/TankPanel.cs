@@ -196,7 +196,7 @@ public sealed class TankPanel : Panel
                             SelectSkinObj = NewPrefab;
                             SelectSkin = NewPrefab;
                             SelectSkinType = SkinType;
-                            ScorllContent.transform.localPosition += new Vector3(-(1080 * y), 0, 0);
+                            ScorllContent.transform.localPosition += new Vector3(-(1080 * y) * (adjustor != 0 ? adjustor : 1), 0, 0);
                             Debug.Log("selectI:" + y);
                             Debug.Log(ScorllContent.transform.localPosition);
                         }
@@ -527,6 +527,7 @@ public sealed class TankPanel : Panel
                     SelectSkinID = skinID;
                     SelectSkinData = SkinD;
                     SelectSkinObj = SkinO;
+                    SelectSkinType = SkinType;
                     GameSettingsPrefs.Set("SelectSkinID", skinID);
                     GameSettingsPrefs.Set("blood", (float)SelectSkinData.blood);
                     GameSettingsPrefs.Set("FireCD", (float)SelectSkinData.FireCD);
@@ -555,11 +556,14 @@ public sealed class TankPanel : Panel
 
     IEnumerator ShowVideoDown()
     {
-        while (true)
+        while (StaticManager.Instance.ShowVideoTimeDown > 0)
         {
             yield return new WaitForSeconds(0.02f);
             LockTank.transform.Find("Image/Text").GetComponent<Text>().text = StaticManager.Instance.ShowVideoTimeText + "后可观看广告";
         }
+        isBeginUnlock = false;
+        TankUI tank = SelectSkin.GetComponent<TankUI>();
+        selectSkin(tank.TankID, SelectSkin, tank.SkinD, tank.SkinType);
 
     }
 
@@ -757,10 +761,11 @@ public sealed class TankPanel : Panel
     {
         if (GameSettingsPrefs.Get<int>("Skin_" + SelectSkinID) < 100)
         {
-            if (GameSettingsPrefs.Get<int>("Gold") >= 500)
+            int cost = SelectSkinData.updateCoin + GameSettingsPrefs.Get<int>("Skin_" + SelectSkinID) * SelectSkinData.offsetUpdateCoin;
+            if (GameSettingsPrefs.Get<int>("Gold") >= cost)
             {
                 AudioController.PlaySound(ManagerVar.GetManagerVar().expendCoinSound, AudioController.AudioType.Sound);
-                GameSettingsPrefs.Set("Gold", GameSettingsPrefs.Get<int>("Gold") - 500);
+                GameSettingsPrefs.Set("Gold", GameSettingsPrefs.Get<int>("Gold") - cost);
                 GameSettingsPrefs.Set("Skin_" + SelectSkinID, GameSettingsPrefs.Get<int>("Skin_" + SelectSkinID) + 1);
                 selectSkin(SelectSkinID, SelectSkinObj, SelectSkinData, SelectSkinType);
                 changeUpdateTank();

@@ -74,6 +74,8 @@ namespace UnityEngine
         public static float Atan2(float y, float x) => (float)System.Math.Atan2(y, x);
         public static float Max(float a, float b) => System.Math.Max(a, b);
         public static float Min(float a, float b) => System.Math.Min(a, b);
+        public static int Max(int a, int b) => System.Math.Max(a, b);
+        public static int Min(int a, int b) => System.Math.Min(a, b);
         public static int RoundToInt(float f) => (int)System.Math.Round(f, System.MidpointRounding.ToEven);
         public static int CeilToInt(float f) => (int)System.Math.Ceiling(f);
         public static int FloorToInt(float f) => (int)System.Math.Floor(f);

@@ -108,6 +108,17 @@ public class SignRules
         Tap("Canvas/Sign/GetBtn");
         Assert.Equal(7, Pref("sign_day"));
         Assert.Equal(0, Pref("Skin_17"));
+        // With every sign skin owned, the page still opens and day 7 keeps an upgraded skin's level.
+        Save("Skin_6", 0);
+        Save("Skin_15", 0);
+        Save("Skin_16", 3);
+        Save("sign_day", 6);
+        Restart();
+        Tap("Canvas/Main/SignBtn");
+        Wait(0.5f);
+        Tap("Canvas/Sign/GetBtn");
+        Assert.Equal(7, Pref("sign_day"));
+        Assert.Equal(3, Pref("Skin_16"));
         NoExceptions();
     }
 }
@@ -245,6 +256,27 @@ public class GarageRules
     }
 
     [Fact]
+    public void AScreenNarrowerThanTheDesignOpensTheGarageOnTheSavedSkinsPage()
+    {
+        Screen.width = 900;
+        try
+        {
+            ToMain();
+            Save("Skin_9", 0);
+            Save("SelectSkinID", 9);
+            Restart();
+            Transform content = Live<TankPanel>().CoinScroll.transform.Find("Viewport/Content");
+            Assert.InRange(content.localPosition.x, -900.5f, -896);
+            Tap("Canvas/Main/TankBtn");
+            Wait(1);
+            Assert.InRange(content.localPosition.x, -900.5f, -896);
+            Assert.Equal("lockRoundIcon", Find("Canvas/Tank/Round/Dot1").GetComponent<Image>().sprite.name);
+            NoExceptions();
+        }
+        finally { Screen.width = 1080; }
+    }
+
+    [Fact]
     public void NextAndPrevTurnPagesAndDots()
     {
         Garage(0);
@@ -326,9 +358,13 @@ public class LevelRules
     }
 
     [Fact]
-    public void LaserHurtsWhatItTouchesAndEnds()
+    public void LaserHurtsWhatItTouchesOnceATickAndEnds()
     {
-        PlayLevel();
+        ToMain();
+        GameSettingsPrefs.Set("harm", 1f);
+        GameSettingsPrefs.Set("TurnTime", 3f);
+        Tap("Canvas/Main/Play");
+        Wait(3);
         Assert.True(WaitFor(() => Level.Enemies().Length == 2 && Level.Enemies().All(e => e.isCanFire), 5));
         Save("LaseraCount", 1);
         Tap("GameUI/SpecialBullets/Laser");
@@ -336,8 +372,22 @@ public class LevelRules
         float[] full = enemies.Select(e => e.blood).ToArray();
         Assert.True(Level.ShootAt(enemies[0]));
         Assert.NotNull(Find("Canvas/ObjectManager/Tank(Clone)/Gun/LaserNew"));
-        Assert.True(WaitFor(() => enemies.Any(e => e.blood <= full[Array.IndexOf(enemies, e)] - 15), 1));
-        Assert.True(WaitFor(() => Find("Canvas/ObjectManager/Tank(Clone)/Gun/LaserNew") == null, 3));
+        float[] seen = full.ToArray();
+        int[] lastHit = { -100, -100 };
+        for (int frame = 0; frame < 600 && Find("Canvas/ObjectManager/Tank(Clone)/Gun/LaserNew") != null; frame++)
+        {
+            Wait(Time.deltaTime);
+            for (int i = 0; i < 2; i++)
+                if (enemies[i].blood < seen[i])
+                {
+                    Assert.True(frame - lastHit[i] > 5, "two laser hits in a row");
+                    Assert.Equal(seen[i] - 1.5f, enemies[i].blood, 3);
+                    lastHit[i] = frame;
+                    seen[i] = enemies[i].blood;
+                }
+        }
+        Assert.True(enemies.Any(e => e.blood <= full[Array.IndexOf(enemies, e)] - 3));
+        Assert.Null(Find("Canvas/ObjectManager/Tank(Clone)/Gun/LaserNew"));
         Assert.Equal(0, Pref("LaseraCount"));
         NoExceptions();
     }
@@ -395,6 +445,28 @@ public class LevelRules
         Tap("GameUI/GamePass/Btns/Home");
         Wait(0.5f);
         Assert.NotNull(Live<MainMenuHandle>());
+        NoExceptions();
+    }
+
+    [Fact]
+    public void PassingTheLastLevelUnlocksNoLevelBeyondIt()
+    {
+        ToMain();
+        GameSettingsPrefs.Set("harm", 1000f);
+        GameSettingsPrefs.Set("blood", 10000f);
+        PlayerPrefs.SetInt("LAST_UNLOCK_LEVEL", 100);
+        Tap("Canvas/Main/Play");
+        Wait(3);
+        Level.ToBoss();
+        Assert.True(Level.FireUntil(() => Find("GameUI/Surprise") != null, 60));
+        Assert.Equal(100, PlayerPrefs.GetInt("LAST_UNLOCK_LEVEL"));
+        Tap("GameUI/Surprise/Btns/NoSurprise");
+        Wait(0.5f);
+        Tap("GameUI/GamePass/Btns/Home");
+        Wait(1);
+        Tap("Canvas/Main/Play");
+        Wait(0.5f);
+        Assert.Equal(100, GameManage.Instance.currentLevel.id);
         NoExceptions();
     }
 
