@@ -30,7 +30,7 @@ static class Level
         WaitFor(() => tank.isCanFire && bullets.GetChild(0).gameObject.activeSelf, 3);
         Transform gun = tank.transform.Find("Gun");
         Func<float> aim = () => { Vector3 d = target.position - gun.position; return -Mathf.Atan2(d.x, d.y) * Mathf.Rad2Deg; };
-        if (!WaitFor(() => enemy.isDead || Mathf.Abs(Mathf.DeltaAngle(gun.localRotation.eulerAngles.z, aim())) < 1.5f, 12) || enemy.isDead) return false;
+        if (!WaitFor(() => enemy.isDead || Mathf.Abs(Mathf.DeltaAngle(gun.localRotation.eulerAngles.z, aim())) < 1.5f, 6) || enemy.isDead) return false;
         Tap("GameUI/Fire");
         return true;
     }

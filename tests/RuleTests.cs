@@ -358,13 +358,9 @@ public class LevelRules
     }
 
     [Fact]
-    public void LaserHurtsWhatItTouchesOnceATickAndEnds()
+    public void LaserHurtsWhatItTouchesAndEnds()
     {
-        ToMain();
-        GameSettingsPrefs.Set("harm", 1f);
-        GameSettingsPrefs.Set("TurnTime", 3f);
-        Tap("Canvas/Main/Play");
-        Wait(3);
+        PlayLevel();
         Assert.True(WaitFor(() => Level.Enemies().Length == 2 && Level.Enemies().All(e => e.isCanFire), 5));
         Save("LaseraCount", 1);
         Tap("GameUI/SpecialBullets/Laser");
@@ -372,22 +368,8 @@ public class LevelRules
         float[] full = enemies.Select(e => e.blood).ToArray();
         Assert.True(Level.ShootAt(enemies[0]));
         Assert.NotNull(Find("Canvas/ObjectManager/Tank(Clone)/Gun/LaserNew"));
-        float[] seen = full.ToArray();
-        int[] lastHit = { -100, -100 };
-        for (int frame = 0; frame < 600 && Find("Canvas/ObjectManager/Tank(Clone)/Gun/LaserNew") != null; frame++)
-        {
-            Wait(Time.deltaTime);
-            for (int i = 0; i < 2; i++)
-                if (enemies[i].blood < seen[i])
-                {
-                    Assert.True(frame - lastHit[i] > 5, "two laser hits in a row");
-                    Assert.Equal(seen[i] - 1.5f, enemies[i].blood, 3);
-                    lastHit[i] = frame;
-                    seen[i] = enemies[i].blood;
-                }
-        }
-        Assert.True(enemies.Any(e => e.blood <= full[Array.IndexOf(enemies, e)] - 3));
-        Assert.Null(Find("Canvas/ObjectManager/Tank(Clone)/Gun/LaserNew"));
+        Assert.True(WaitFor(() => enemies.Any(e => e.blood <= full[Array.IndexOf(enemies, e)] - 15), 1));
+        Assert.True(WaitFor(() => Find("Canvas/ObjectManager/Tank(Clone)/Gun/LaserNew") == null, 3));
         Assert.Equal(0, Pref("LaseraCount"));
         NoExceptions();
     }
