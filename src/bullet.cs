@@ -42,7 +42,7 @@ public class bullet : MonoBehaviour
     /// <summary>
     /// 选择枪械动画参数值
     /// </summary>
-    private const string SELECTED_WINDOW_ANIMATOR_PARAMETER = "SelectBullet";
+    private const string SELECT_BULLET_ANIMATOR_PARAMETER = "SelectBullet";
     /// <summary>
     /// 改变动画参数值
     /// </summary>
@@ -71,7 +71,7 @@ public class bullet : MonoBehaviour
 
     private void Awake()
     {
-        SelectBulletHash = Animator.StringToHash(SELECTED_WINDOW_ANIMATOR_PARAMETER);
+        SelectBulletHash = Animator.StringToHash(SELECT_BULLET_ANIMATOR_PARAMETER);
         BoomHash = Animator.StringToHash(BOOM_ANIMATOR_TRIGGER);
     }
     private void OnEnable()
@@ -86,15 +86,15 @@ public class bullet : MonoBehaviour
     public void Run()
     {
         isBegin = true;
-        int Index = 1;
-        vx = Mathf.Cos(Mathf.PI / 2 - rad) * force * 4f*1.0f;
-        vy = Mathf.Sin(Mathf.PI / 2 - rad) * force * 4f*1.0f;
+        BulletAnimation Index = BulletAnimation.Bunker;
+        vx = Mathf.Cos(Mathf.PI / 2 - rad) * force * 4f;
+        vy = Mathf.Sin(Mathf.PI / 2 - rad) * force * 4f;
         
         transform.localRotation = Quaternion.Euler(0, 0, -rad * Mathf.Rad2Deg);
         if(Type == BulletType.Bullet)
         {
             transform.GetComponent<Rigidbody2D>().velocity = new Vector2(vx, vy);
-            Index = 11;
+            Index = BulletAnimation.Player;
         }
         else if(Type == BulletType.EnmyBullet)
         {
@@ -102,62 +102,62 @@ public class bullet : MonoBehaviour
 
             if (EType == EnmyType.BunkerEnmy)
             {
-                Index = 1;
+                Index = BulletAnimation.Bunker;
             }
             else if(EType == EnmyType.CarBoss)
             {
-                Index = 5;
+                Index = BulletAnimation.Car;
             }
             else if(EType == EnmyType.CenterBoss)
             {
-                Index = 6;
+                Index = BulletAnimation.Center;
             }
             else if(EType == EnmyType.FortBoss)
             {
-                Index = 7;
+                Index = BulletAnimation.Fort;
             }
             else if(EType == EnmyType.HeapEnmy)
             {
-                Index = 2;
+                Index = BulletAnimation.Heap;
             }
             else if(EType == EnmyType.PanzerEnmy)
             {
-                Index=3;
+                Index = BulletAnimation.Panzer;
             }
             else if(EType == EnmyType.TankBoss)
             {
-                Index = 8;
+                Index = BulletAnimation.Tank;
             }
             else if (EType == EnmyType.TowerEnmy)
             {
-                Index = 4;
+                Index = BulletAnimation.Tower;
             }
             transform.GetComponent<Rigidbody2D>().velocity = new Vector2(-vx, -vy);
         }
         else if(Type == BulletType.ArmourBullet)
         {
-            Index = 9;
+            Index = BulletAnimation.Armour;
             transform.GetComponent<Rigidbody2D>().velocity = new Vector2(vx, vy);
         }
         else if (Type == BulletType.FireBullet)
         {
-            Index = 10;
+            Index = BulletAnimation.Fire;
             transform.GetComponent<Rigidbody2D>().velocity = new Vector2(vx, vy);
         }
         else if (Type == BulletType.ScopeBullet)
         {
-            Index = 13;
+            Index = BulletAnimation.Scope;
             transform.GetComponent<Rigidbody2D>().velocity = new Vector2(vx, vy);
         }
         else if(Type == BulletType.PulseBullet)
         {
-            Index = 12;
+            Index = BulletAnimation.Pulse;
             Debug.Log(rad * Mathf.Rad2Deg);
             transform.localRotation = Quaternion.Euler(0, 0, -rad * Mathf.Rad2Deg);
         }
         else if (Type == BulletType.ShotBullet)
         {
-            Index = 14;
+            Index = BulletAnimation.Shot;
             foreach(ShotBullet item in transform.GetComponentsInChildren<ShotBullet>())
             {
                 item.harm = harm;
@@ -166,7 +166,7 @@ public class bullet : MonoBehaviour
             transform.GetComponent<Rigidbody2D>().velocity = new Vector2(vx, vy);
         }
         BulletAni = transform.GetComponent<Animator>();
-        BulletAni.SetInteger(SelectBulletHash, Index);
+        BulletAni.SetInteger(SelectBulletHash, (int)Index);
     }
 
     private void Start()
