@@ -444,7 +444,7 @@ public class Enmy : MonoBehaviour
         result = result.Remove(result.Length - 1, 1);
         string[] eulers = result.Split(',');
 
-        float rad = float.Parse(eulers[2]) * -0.017453292f;
+        float rad = float.Parse(eulers[2]) * -Mathf.Deg2Rad;
         CurrentBullet.GetComponent<bullet>().rad = rad;
         CurrentBullet.GetComponent<bullet>().harm = this.harm;
         CurrentBullet.GetComponent<bullet>().force = Force;
@@ -547,8 +547,8 @@ public class Enmy : MonoBehaviour
             GameObject obj = ObjectManagerScript.Instance.GetBruiseEffect();
             obj.transform.position = collision.transform.position;
             obj.SetActive(true);
-            var tragrt = obj.GetComponent<ParticleSystem>().main;
-            tragrt.startColor = MeColor;
+            var mainModule = obj.GetComponent<ParticleSystem>().main;
+            mainModule.startColor = MeColor;
             obj.GetComponent<ParticleSystem>().Play();
         }
         EventCenter.Broadcast(EventDefine.ShowShake);
