@@ -61,7 +61,7 @@ public class GiftAnimatorEnd : MonoBehaviour {
                 Debug.Log("aaa");
                 AudioController.PlaySound(ManagerVar.GetManagerVar().LotterySound, AudioController.AudioType.Sound);
 
-                Cont.GetChild(0).position = new Vector3(Cont.GetChild(count - 1).position.x + spike_x / 1f, Cont.GetChild(0).position.y, Cont.GetChild(0).position.z);
+                Cont.GetChild(0).position = new Vector3(Cont.GetChild(count - 1).position.x + spike_x, Cont.GetChild(0).position.y, Cont.GetChild(0).position.z);
                 Cont.GetChild(0).SetSiblingIndex(count - 1);
             }
 

@@ -433,7 +433,7 @@ public class Tank : MonoBehaviour
         isDead = true;
         EventCenter.Broadcast<float>(EventDefine.ShowBlood, 0/ TankBlood);
 
-        GameObject tankBoomObject = Instantiate(var.TankBoom, objectManager.transform) as GameObject;
+        GameObject tankBoomObject = Instantiate(var.TankBoom, objectManager.transform);
         tankBoomObject.transform.position = initialPos.transform.position;
         AudioController.PlaySound(var.boomSound);
 
