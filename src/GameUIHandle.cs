@@ -68,7 +68,7 @@ public class GameUIHandle : MonoBehaviour {
         Gold = transform.Find("Gold/Text").gameObject;
 
         ArmourBulletBtn = transform.Find("SpecialBullets/ArmourBullet").GetComponent<Button>();
-        ArmourBulletBtn.onClick.AddListener(OnArmourBulletBtnBtnClick);
+        ArmourBulletBtn.onClick.AddListener(OnArmourBulletBtnClick);
         ScopeBtn = transform.Find("SpecialBullets/ScopeBullet").GetComponent<Button>();
         ScopeBtn.onClick.AddListener(OnScopeBtnClick);
         LaserBtn = transform.Find("SpecialBullets/Laser").GetComponent<Button>();
@@ -148,12 +148,12 @@ public class GameUIHandle : MonoBehaviour {
     {
         Tip.SetActive(true);
     }
-    void ShowBullet(int TipText)
+    void ShowBullet(int bulletCount)
     {
         int Count = transform.Find("TankState/BulletCount").childCount;
         for (int i = 0; i < Count; i++)
         {
-            if (i < TipText)
+            if (i < bulletCount)
             {
                 transform.Find("TankState/BulletCount").GetChild(i).gameObject.SetActive(true);
             }
@@ -232,7 +232,7 @@ public class GameUIHandle : MonoBehaviour {
             return;
         EventCenter.Broadcast(EventDefine.FireTank);
     }
-    void OnArmourBulletBtnBtnClick()
+    void OnArmourBulletBtnClick()
     {
         if (GameSettingsPrefs.Get<int>("ArmouraCount") <= 0)
             return;
@@ -391,16 +391,16 @@ public class GameUIHandle : MonoBehaviour {
     }
     void MusicConfig(GameObject BtnObj, bool isMusic = true)
     {
-        bool Fag;
+        bool flag;
         if (isMusic)
         {
-            Fag = AudioController.GetMusicVolume() == 1 ? true : false;
+            flag = AudioController.GetMusicVolume() == 1;
         }
         else
         {
-            Fag = AudioController.GetSoundVolume() == 1 ? true : false;
+            flag = AudioController.GetSoundVolume() == 1;
         }
-        if (Fag)
+        if (flag)
         {
             BtnObj.SetActive(true);
             BtnObj.transform.Find("Cut/On").gameObject.SetActive(true);
