@@ -170,17 +170,17 @@ public class MapHandle : MonoBehaviour
         }
 
         //实例化路径
-        GameObject clone3 = Instantiate(RoadObj, transform);
+        GameObject roadClone = Instantiate(RoadObj, transform);
 
         // GetComponentsInChildren includes the road object's own Image, so every Image in the road
         // prefab shows the level's road sprite.
-        Image[] clone3Arr = clone3.GetComponentsInChildren<Image>();
-        foreach (var item in clone3Arr)
+        Image[] roadImages = roadClone.GetComponentsInChildren<Image>();
+        foreach (var item in roadImages)
         {
             item.sprite = RoadSpr;
         }
 
-        clone3.GetComponent<Image>().sprite = RoadSpr;
+        roadClone.GetComponent<Image>().sprite = RoadSpr;
 
 
 
