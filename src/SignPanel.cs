@@ -43,23 +43,22 @@ public sealed class SignPanel : Panel
         LoadSign();
         is_bool = GameSettingsPrefs.Get<bool>("is_bool");
 
-        float toRate = 1080f;
-        float fromRate = 1920;
+        float designWidth = 1080f;
+        float designHeight = 1920;
         float changeX = 0;//适配的X值
 
-        float fromY = 0;
-        float toY = 0;
-        float fromX = UnityEngine.Screen.width;
+        float screenHeight = 0;
+        float screenWidth = UnityEngine.Screen.width;
 
 
-        fromY = UnityEngine.Screen.height;
+        screenHeight = UnityEngine.Screen.height;
 
         //属于长屏的时候才需要进行缩小
-        float toA = toRate / fromRate;
-        float fromA = fromX / fromY;
-        if (fromA < toA)
+        float designRate = designWidth / designHeight;
+        float screenRate = screenWidth / screenHeight;
+        if (screenRate < designRate)
         {
-            changeX = fromA / toA;
+            changeX = screenRate / designRate;
         }
         //将父类的挂载RectTransform的GameObject对象缩放一定的比例，父类缩放后子类也会缩放
         if (changeX != 0)

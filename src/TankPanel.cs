@@ -87,8 +87,8 @@ public sealed class TankPanel : Panel
     float adjustor;
     void Awake()
     {
-        float deviceWidth = 1080f;
-        float deviceHight = 1920f;
+        float designWidth = 1080f;
+        float designHeight = 1920f;
 
         float device_width = 0f;
         float device_height = 0f;
@@ -96,12 +96,12 @@ public sealed class TankPanel : Panel
         device_width = Screen.width;
         device_height = Screen.height;
 
-        float device = deviceWidth / deviceHight;
-        float device1 = device_width / device_height;
+        float designRate = designWidth / designHeight;
+        float deviceRate = device_width / device_height;
 
-        if (device1 < device)
+        if (deviceRate < designRate)
         {
-            adjustor = device1 / device;
+            adjustor = deviceRate / designRate;
         }
 
         SkinMg = Resources.Load<SkinManager>("SkinData/SkinsManager");
@@ -230,7 +230,7 @@ public sealed class TankPanel : Panel
                 }
                 else
                 {
-                    GameObject NewPrefab1 = GameObject.Instantiate(LockTankUI, Vector3.zero, Quaternion.identity, Page.transform);
+                    GameObject.Instantiate(LockTankUI, Vector3.zero, Quaternion.identity, Page.transform);
                 }
                 SkinL++;
             }
@@ -303,31 +303,31 @@ public sealed class TankPanel : Panel
     private void EditNature(int SkinID, SkinData skinData, bool isAudio = false)
     {
         PlayConfig mp = GameData.Instance.GetPlayer();
-        int MaxP = GameSettingsPrefs.Get<int>("MaxLevel");
-        int Pi = GameSettingsPrefs.Get<int>("Skin_" + SkinID);
-        if (Pi < 0)
+        int maxLevel = GameSettingsPrefs.Get<int>("MaxLevel");
+        int skinLevel = GameSettingsPrefs.Get<int>("Skin_" + SkinID);
+        if (skinLevel < 0)
         {
-            Pi = 0;
+            skinLevel = 0;
         }
         //血量
-        float blood1 = skinData.blood + (Pi * mp.Addblood);
+        float blood1 = skinData.blood + (skinLevel * mp.Addblood);
         //射速
-        float FireCD1 = skinData.FireCD - (Pi * mp.RedFireCD);
+        float FireCD1 = skinData.FireCD - (skinLevel * mp.RedFireCD);
         if (FireCD1 < 0)
         {
             FireCD1 = 0;
         }
         //转向时间
-        float TurnTime1 = skinData.TurnTime + (Pi * mp.AddTurnTime);
+        float TurnTime1 = skinData.TurnTime + (skinLevel * mp.AddTurnTime);
         if (TurnTime1 > GameSettingsPrefs.Get<float>("MaxTurnTime"))
         {
             TurnTime1 = GameSettingsPrefs.Get<float>("MaxTurnTime");
         }
         //伤害
-        float harm1 = skinData.harm + (Pi * mp.Addharm);
+        float harm1 = skinData.harm + (skinLevel * mp.Addharm);
 
         //血量
-        float blood2 = skinData.blood + (MaxP * mp.Addblood);
+        float blood2 = skinData.blood + (maxLevel * mp.Addblood);
         //射速
 
 
@@ -341,7 +341,7 @@ public sealed class TankPanel : Panel
 
         float TurnTime2 = GameSettingsPrefs.Get<float>("MaxTurnTime");
         //伤害
-        float harm2 = skinData.harm + (MaxP * mp.Addharm);
+        float harm2 = skinData.harm + (maxLevel * mp.Addharm);
 
         //Left UI Edit
         BloodTitle.GetComponent<Text>().text = "血量: " + blood1;
@@ -362,18 +362,18 @@ public sealed class TankPanel : Panel
         TunTimeAddSlider.transform.Find("Value").GetComponent<Image>().fillAmount = TurnTime1 / TurnTime2;
 
         UpdateTankSkin(skinData.SkinID, isAudio);
-        UpdateTank.transform.Find("Content/Content/Top/CurrentLevel").GetComponent<Text>().text = "LV." + Pi;
-        if (Pi < 100)
+        UpdateTank.transform.Find("Content/Content/Top/CurrentLevel").GetComponent<Text>().text = "LV." + skinLevel;
+        if (skinLevel < 100)
         {
-            UpdateTank.transform.Find("Content/Content/Top/NextLevel").GetComponent<Text>().text = "LV." + (Pi + 1);
+            UpdateTank.transform.Find("Content/Content/Top/NextLevel").GetComponent<Text>().text = "LV." + (skinLevel + 1);
         }
         else
         {
-            UpdateTank.transform.Find("Content/Content/Top/NextLevel").GetComponent<Text>().text = "LV." + Pi;
+            UpdateTank.transform.Find("Content/Content/Top/NextLevel").GetComponent<Text>().text = "LV." + skinLevel;
         }
 
-        UpdateTank.transform.Find("Content/Content/Top/SliderI/Text").GetComponent<Text>().text = Pi + "/" + MaxP;
-        UpdateTank.transform.Find("Content/Content/Top/SliderI/Value").GetComponent<Image>().fillAmount = (float)Pi / (float)MaxP;
+        UpdateTank.transform.Find("Content/Content/Top/SliderI/Text").GetComponent<Text>().text = skinLevel + "/" + maxLevel;
+        UpdateTank.transform.Find("Content/Content/Top/SliderI/Value").GetComponent<Image>().fillAmount = (float)skinLevel / maxLevel;
     }
     int ShowSkinID;
     private void UpdateTankSkin(int TankID, bool isAudio)
@@ -391,7 +391,6 @@ public sealed class TankPanel : Panel
             AudioController.PlaySound(ManagerVar.GetManagerVar().TankChange, AudioController.AudioType.Sound);
         }
 
-        int SmallTankID = TankID;
         ShowSkinID = TankID;
         string[] SlotStr = new string[] { "坦克上-坦克{id}上", "坦克下-坦克{id}下", "子弹1-子弹{id}", "子弹11-子弹{id}", "子弹111-子弹{id}", "子弹1111-子弹{id}", "子弹11111-子弹{id}", "炮火1-炮火{id}" };
 
@@ -400,9 +399,9 @@ public sealed class TankPanel : Panel
         {
             string[] TmpStarr = SlotStr[i].Split('-');
             DragonBones.Slot Slots = TankObj.GetComponent<DragonBones.UnityArmatureComponent>().armature.GetSlot(TmpStarr[0]);
-            string TankA = TmpStarr[1].Replace("{id}", SmallTankID.ToString());
-            string TankB = TmpStarr[1].Replace("{id}", SmallTankID.ToString());
-            string TankC = TmpStarr[1].Replace("{id}", SmallTankID.ToString());
+            string TankA = TmpStarr[1].Replace("{id}", TankID.ToString());
+            string TankB = TmpStarr[1].Replace("{id}", TankID.ToString());
+            string TankC = TmpStarr[1].Replace("{id}", TankID.ToString());
             DragonBones.UnityFactory.factory.ReplaceSlotDisplay(DB3Name, TankA, TankB, TankC, Slots);
             Slots.UpdatePivot();
         }
