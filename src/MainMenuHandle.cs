@@ -211,13 +211,13 @@ public class MainMenuHandle : MonoBehaviour
 
     public void CloseCurrent()
 	{
-		int num = this.pagesLink[this.currentPage];
+		int pageIndex = this.pagesLink[this.currentPage];
 
-		if(this.pages[num].isWindow)
+		if(this.pages[pageIndex].isWindow)
 		{
-			this.pages[num].animator.enabled = true;
-			this.pages[num].animator.SetTrigger(this.parameterCloseHash);
-			this.pages[num].page.Close();
+			this.pages[pageIndex].animator.enabled = true;
+			this.pages[pageIndex].animator.SetTrigger(this.parameterCloseHash);
+			this.pages[pageIndex].page.Close();
 			PanelType temp = this.currentPage;
 			this.currentPage = this.prevPage;
 			this.prevPage = temp;
@@ -253,15 +253,15 @@ public class MainMenuHandle : MonoBehaviour
 
 		this.isBusy = true;
 
-		int num = this.pagesLink[pageType];
+		int pageIndex = this.pagesLink[pageType];
 
-		if(this.pages[num].isWindow)
+		if(this.pages[pageIndex].isWindow)
 		{
-			this.pages[num].animator.enabled = true;
-			this.pages[num].animator.gameObject.SetActive(true);
-			this.pages[num].animator.SetTrigger(this.parameterOpenHash);
-			this.pages[num].page.Open();
-			this.windowPageIndex = num;
+			this.pages[pageIndex].animator.enabled = true;
+			this.pages[pageIndex].animator.gameObject.SetActive(true);
+			this.pages[pageIndex].animator.SetTrigger(this.parameterOpenHash);
+			this.pages[pageIndex].page.Open();
+			this.windowPageIndex = pageIndex;
 		}
 		else
 		{
@@ -277,8 +277,8 @@ public class MainMenuHandle : MonoBehaviour
 
 			this.mainAnimator.SetInteger(this.parameterSelectedWindowHash, (int)pageType);
 			this.mainAnimator.SetInteger(this.parameterPrevWindowHash, this.mainPageIndex);
-			this.pages[num].page.Open();
-			this.mainPageIndex = num;
+			this.pages[pageIndex].page.Open();
+			this.mainPageIndex = pageIndex;
 		}
 
 		this.prevPage = this.currentPage;
